@@ -162,11 +162,11 @@ namespace MelreLix
                 // The test uses the current, possibly unsaved, field values. Address and port are
                 // joined with a colon, so "proxyhost" and "8080" give "proxyhost:8080". The chosen
                 // authentication method is not used here.
-                var api = new HealthApi((Configuration)null)
+                var api = new HealthApi(null)
                 {
                     Configuration =
                     {
-                        BasePath = "https://api.files.example/FileExchange.rest/v2",
+                        BasePath = AppSettings.GetAppConfValue("ApiBasePath"),
                         UserAgent = Globals.AssemblyName + "/" + Globals.Version,
                         ApiClient =
                         {

@@ -55,7 +55,7 @@ namespace MelreLix
             downloadTimer.Interval = Globals.Interval.TotalMilliseconds;
 
             Client = new ContainersApi();
-            Client.Configuration.BasePath = "https://api.fileexchange.example/FileExchange.rest/v2";
+            Client.Configuration.BasePath = AppSettings.GetAppConfValue("ApiBasePath");
             Client.Configuration.UserAgent = Globals.AssemblyName + "/" + Globals.Version;
             // Configured once here; proxy settings changed later take effect only in a new Worker.
             Client.Configuration.ApiClient.RestClient.Proxy = GetProxyConfig();

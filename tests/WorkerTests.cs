@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Xml;
+using Dako.Api.FileExchange.Client.Api;
+using Dako.Api.FileExchange.Client.Client;
+using Dako.Api.FileExchange.Client.Model;
+using Xunit;
+using static MelreLix.Tests.TestEnvironment;
+
+namespace MelreLix.Tests
+{
+    public class WorkerTests
+    {
+        static byte[] WithDakoHeader(string payload)
+        {
+            // "DAKO", a zero byte, a big-endian header length of 3, the header, then the container.
+            return Encoding.ASCII.GetBytes("DAKO\0").Concat(new byte[] { 0, 0, 0, 3, 5, 5, 5 }).Concat(Encoding.ASCII.GetBytes(payload)).ToArray();
+        }
+
+        [Fact]
+        public void UploadPassSendsContainersWithoutHeaderAndMovesThemToSent()
+        {
+            string up = NewFolder(), down = NewFolder();
+            File.WriteAllBytes(Path.Combine(up, "a.ddd"), WithDakoHeader("payload"));
+            Directory.CreateDirectory(Path.Combine(up, "sub"));
+            File.WriteAllText(Path.Combine(up, "sub", "b.ESM"), "plain");
+            File.WriteAllText(Path.Combine(up, "note.txt"), "not a container");
+            Directory.CreateDirectory(Path.Combine(up, "Sent"));
+            File.WriteAllText(Path.Combine(up, "Sent", "old.ddd"), "sent before");
+
+            using (StartServer("ACME:secret"))
+            {
+                WriteSettings(Block("ACME", "secret", uploadDir: up, downloadDir: down));
+                var worker = new Worker();
+                Assert.Equal(Errors.SUCCESS, worker.UploadContainers());
+
+                Assert.Equal(new[] { "note.txt" }, FileNames(up));
+                Assert.Equal(new[] { "a.ddd", "b.ESM", "old.ddd" }, FileNames(Path.Combine(up, "Sent")));
+                Assert.Empty(FileNames(Path.Combine(up, "sub")));
+
+                worker.DownloadContainer();
+                var received = Directory.GetFiles(down).Select(File.ReadAllText).OrderBy(t => t);
+                Assert.Equal(new[] { "payload", "plain" }, received);
+            }
+        }
+
+        [Fact]
+        public void UploadFailuresLeaveFileOrMoveItToError()
+        {
+            string up = NewFolder();
+            File.WriteAllText(Path.Combine(up, "a.ddd"), "data");
+            using (StartServer("ACME:secret"))
+            {
+                // Refused credentials: the file waits for the next pass.
+                WriteSettings(Block("ACME", "wrong", uploadDir: up));
+                new Worker().UploadContainers();
+                Assert.Equal(new[] { "a.ddd" }, FileNames(up));
+            }
+
+            // No service answering: the file goes to Error.
+            SetApiBasePath(NothingListening());
+            new Worker().UploadContainers();
+            Assert.Empty(FileNames(up));
+            Assert.Equal(new[] { "a.ddd" }, FileNames(Path.Combine(up, "Error")));
+        }
+
+        [Fact]
+        public void DownloadPassFetchesAllPagesAndSavesLastReceivedID()
+        {
+            string down = NewFolder();
+            using (StartServer("ACME:secret"))
+            {
+                WriteSettings(Block("ACME", "secret", downloadDir: down));
+                var worker = new Worker();
+                Configuration.Default.Username = "ACME";
+                Configuration.Default.Password = "secret";
+                var containers = Enumerable.Range(1, 23).Select(i => new TransferContainer { BinaryData = Encoding.ASCII.GetBytes("c" + i) }).ToList();
+                Assert.Equal(200, new ContainersApi().PutContainersWithHttpInfo(new PutContainerRequest(new CompanySelector { Token = "ACME" }, containers)).StatusCode);
+
+                Assert.Equal(Errors.SUCCESS, worker.DownloadContainer());
+                Assert.Equal(23, Directory.GetFiles(down, "*.ddd").Length);
+                Assert.Equal("23", Globals.GetFKSettings("ACME").LastReceivedID);
+
+                worker.DownloadContainer();
+                Assert.Equal(23, Directory.GetFiles(down).Length);
+            }
+        }
+
+        [Fact]
+        public void CheckAccountAccessTellsSuccessDeniedAndUnknown()
+        {
+            WriteSettings();
+            using (StartServer("ACME:secret"))
+            {
+                var worker = new Worker();
+                Assert.Equal(Errors.SUCCESS, worker.CheckAccountAccess("ACME", "secret"));
+                Assert.Equal(Errors.ACCESS_DENIED, worker.CheckAccountAccess("ACME", "wrong"));
+            }
+            SetApiBasePath(NothingListening());
+            Assert.Equal(Errors.UNKNOWN, new Worker().CheckAccountAccess("ACME", "secret"));
+        }
+    }
+}
