@@ -405,7 +405,7 @@ namespace MelreLix
             int count = 0;
             foreach (EntryLine entryLine in entryLines)
             {
-                if (entryLine.Equals(account))
+                if (entryLine.CompanyIdentification.Equals(account))
                 {
                     count++;
                 }
