@@ -84,5 +84,100 @@ namespace MelreLix.Tests
             }
             finally { Discard(form); }
         }
+
+        static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+                System.Threading.Thread.Sleep(50);
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void ClosingChecksTheLinesSavesAndChecksLogins()
+        {
+            string down = NewFolder(), up = NewFolder();
+            WriteSettings();
+            using (StartServer("ACME:secret"))
+            {
+                var form = Open();
+                try
+                {
+                    var downLine = Lines(form, "downloadEntryLines")[0];
+                    var upLine = Lines(form, "uploadEntryLines")[0];
+                    downLine.CompanyIdentification = upLine.CompanyIdentification = "ACME";
+                    downLine.Password = "wrong";
+                    downLine.Folder = Path.Combine(down, "missing");
+                    upLine.Folder = down;
+
+                    Assert.Equal(new[] { string.Format(FormMain.GetTranslation("PathNoExist"), "'ACME'") }, Answering("Yes", form.Close));
+                    downLine.Folder = down;
+                    Assert.Equal(new[] { string.Format(FormMain.GetTranslation("DownloadPathEqualsUploadPath"), "'ACME'", down) }, Answering("Yes", form.Close));
+                    Assert.Null(Globals.GetFKSettings("ACME"));
+
+                    // Saved, but the login fails, so the window stays open.
+                    upLine.Folder = up;
+                    Assert.Equal(new[] { FormMain.GetTranslation("savequestion"), string.Format(FormMain.GetTranslation("LoginError"), "ACME"), FormMain.GetTranslation("service_start_error") },
+                        Answering("Yes", form.Close));
+                    Assert.Equal("wrong", Globals.GetFKSettings("ACME").Password);
+                    Assert.True(form.Visible);
+
+                    upLine.Password = "secret";
+                    Assert.Equal(new[] { FormMain.GetTranslation("savequestion"), FormMain.GetTranslation("service_start_error") }, Answering("Yes", form.Close));
+                    var saved = Globals.GetFKSettings("ACME");
+                    Assert.Equal(new[] { "secret", down, up }, new[] { saved.Password, saved.DownloadPath, saved.UploadPath });
+                    Assert.False(form.Visible);
+                }
+                finally { Discard(form); }
+            }
+        }
+
+        [Theory]
+        [InlineData("buttonNow", new[] { "c2" })]
+        [InlineData("btnSyncAll", new[] { "c1", "c2" })]
+        public void SynchronisingSavesAndRunsOnePassEachWay(string button, string[] fetched)
+        {
+            string up = NewFolder(), down = NewFolder();
+            File.WriteAllText(Path.Combine(up, "a.ddd"), "data");
+            WriteSettings(Block("ACME", "secret", uploadDir: up, downloadDir: down, lastReceivedID: 1));
+            using (var server = StartServer("ACME:secret"))
+            {
+                PutContainers(server, 2);
+                var form = Open();
+                try
+                {
+                    form.textBoxBatchInterval.Text = "5";
+                    Assert.Equal(new[] { FormMain.GetTranslation("synchronise_started") }, Answering(() => Get<Button>(form, button).PerformClick()));
+                    WaitFor(() => File.Exists(Path.Combine(up, "Sent", "a.ddd")) && Directory.GetFiles(down).Length >= fetched.Length && !Worker.IsTachoSyncWorking);
+                    Assert.Equal(fetched, Directory.GetFiles(down).Select(File.ReadAllText).Where(t => t != "data").OrderBy(t => t));
+                    Globals.LoadData();
+                    Assert.Equal(TimeSpan.FromMinutes(5), Globals.Interval);
+                }
+                finally { Discard(form); }
+            }
+        }
+
+        [Fact]
+        public void SwitchingLanguageRelabelsTheWindowAndTheMessages()
+        {
+            WriteSettings();
+            var form = Open();
+            try
+            {
+                var language = Get<ComboBox>(form, "comboBoxLanguage");
+                var now = Get<Button>(form, "buttonNow");
+                language.SelectedIndex = 1;
+                Assert.Equal("Jetzt synchronisieren", now.Text);
+                Assert.Equal("Firmenkennung", Get<Label>(form, "labelUploadCompanyIdentification").Text);
+                Assert.Equal("Die Firmenkennung X ist mehrfach eingetragen.", string.Format(FormMain.GetTranslation("DuplicateAccount"), "X"));
+                Assert.Contains("<Language>DE</Language>", File.ReadAllText(SettingsFile));
+                language.SelectedIndex = 3;
+                Assert.Equal("Synchroniser maintenant", now.Text);
+                language.SelectedIndex = 4;
+                Assert.Equal("Nu synchroniseren", now.Text);
+                language.SelectedIndex = 2;
+                Assert.Equal("Synchronise now", now.Text);
+            }
+            finally { Discard(form); }
+        }
     }
 }

@@ -5,6 +5,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using Dako.Api.FileExchange.Client.Api;
+using Dako.Api.FileExchange.Client.Client;
+using Dako.Api.FileExchange.Client.Model;
 using FileExchangeServer;
 
 namespace MelreLix.Tests
@@ -50,6 +54,16 @@ namespace MelreLix.Tests
             var server = new Server(FreePort(), accounts.Select(a => a.Split(':')).ToDictionary(a => a[0], a => a[1]));
             SetApiBasePath(server.BaseAddress);
             return server;
+        }
+
+        /// <summary>Stores containers "c1".."cN" for ACME (password "secret") at the stand-in, as another client would.</summary>
+        public static void PutContainers(Server server, int count)
+        {
+            Configuration.Default.BasePath = server.BaseAddress;
+            Configuration.Default.Username = "ACME";
+            Configuration.Default.Password = "secret";
+            var containers = Enumerable.Range(1, count).Select(i => new TransferContainer { BinaryData = Encoding.ASCII.GetBytes("c" + i) }).ToList();
+            new ContainersApi().PutContainersWithHttpInfo(new PutContainerRequest(new CompanySelector { Token = "ACME" }, containers));
         }
 
         static int FreePort()

@@ -1,12 +1,6 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
-using System.Xml;
-using Dako.Api.FileExchange.Client.Api;
-using Dako.Api.FileExchange.Client.Client;
-using Dako.Api.FileExchange.Client.Model;
 using Xunit;
 using static MelreLix.Tests.TestEnvironment;
 
@@ -71,14 +65,11 @@ namespace MelreLix.Tests
         public void DownloadPassFetchesAllPagesAndSavesLastReceivedID()
         {
             string down = NewFolder();
-            using (StartServer("ACME:secret"))
+            using (var server = StartServer("ACME:secret"))
             {
                 WriteSettings(Block("ACME", "secret", downloadDir: down));
+                PutContainers(server, 23);
                 var worker = new Worker();
-                Configuration.Default.Username = "ACME";
-                Configuration.Default.Password = "secret";
-                var containers = Enumerable.Range(1, 23).Select(i => new TransferContainer { BinaryData = Encoding.ASCII.GetBytes("c" + i) }).ToList();
-                Assert.Equal(200, new ContainersApi().PutContainersWithHttpInfo(new PutContainerRequest(new CompanySelector { Token = "ACME" }, containers)).StatusCode);
 
                 Assert.Equal(Errors.SUCCESS, worker.DownloadContainer());
                 Assert.Equal(23, Directory.GetFiles(down, "*.ddd").Length);
