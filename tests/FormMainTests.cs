@@ -85,13 +85,6 @@ namespace MelreLix.Tests
             finally { Discard(form); }
         }
 
-        static void WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 200 && !done(); i++)
-                System.Threading.Thread.Sleep(50);
-            Assert.True(done());
-        }
-
         [Fact]
         public void ClosingChecksTheLinesSavesAndChecksLogins()
         {

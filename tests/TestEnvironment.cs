@@ -10,6 +10,7 @@ using Dako.Api.FileExchange.Client.Api;
 using Dako.Api.FileExchange.Client.Client;
 using Dako.Api.FileExchange.Client.Model;
 using FileExchangeServer;
+using Xunit;
 
 namespace MelreLix.Tests
 {
@@ -95,6 +96,13 @@ namespace MelreLix.Tests
                 + (downloadDir == null ? "" : "<DownloadDir>" + downloadDir + "</DownloadDir>")
                 + (uploadDir == null ? "" : "<UploadDir>" + uploadDir + "</UploadDir>")
                 + "<LastReceivedID>" + lastReceivedID + "</LastReceivedID></ConfigBlock>";
+        }
+
+        public static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+                System.Threading.Thread.Sleep(50);
+            Assert.True(done());
         }
 
         public static IEnumerable<string> FileNames(string path)
