@@ -27,6 +27,8 @@ namespace MelreLix.Tests
 
         static TestEnvironment()
         {
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
             Directory.CreateDirectory(folder);
             SetApiBasePath(NothingListening());
             var setup = (AppDomainSetup)typeof(AppDomain)
