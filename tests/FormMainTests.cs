@@ -19,7 +19,7 @@ namespace MelreLix.Tests
         {
             string a = NewFolder(), b = NewFolder();
             WriteSettings(Block("ACME", "secret", uploadDir: a, downloadDir: b), Block("BETA", "pw", downloadDir: a), Block("NOPW", "", downloadDir: a));
-            var form = Open();
+            var form = Open<FormMain>();
             try
             {
                 var down = Lines(form, "downloadEntryLines");
@@ -41,7 +41,7 @@ namespace MelreLix.Tests
         {
             string a = NewFolder();
             WriteSettings(Block("ACME", "secret", uploadDir: a));
-            var form = Open();
+            var form = Open<FormMain>();
             try
             {
                 var down = Lines(form, "downloadEntryLines");
@@ -69,7 +69,7 @@ namespace MelreLix.Tests
         {
             string a = NewFolder();
             WriteSettings(Block("ACME", "secret", downloadDir: a), Block("BETA", "pw", downloadDir: a));
-            var form = Open();
+            var form = Open<FormMain>();
             try
             {
                 var down = Lines(form, "downloadEntryLines");
@@ -92,7 +92,7 @@ namespace MelreLix.Tests
             WriteSettings();
             using (StartServer("ACME:secret"))
             {
-                var form = Open();
+                var form = Open<FormMain>();
                 try
                 {
                     var downLine = Lines(form, "downloadEntryLines")[0];
@@ -135,7 +135,7 @@ namespace MelreLix.Tests
             using (var server = StartServer("ACME:secret"))
             {
                 PutContainers(server, 2);
-                var form = Open();
+                var form = Open<FormMain>();
                 try
                 {
                     form.textBoxBatchInterval.Text = "5";
@@ -153,7 +153,7 @@ namespace MelreLix.Tests
         public void SwitchingLanguageRelabelsTheWindowAndTheMessages()
         {
             WriteSettings();
-            var form = Open();
+            var form = Open<FormMain>();
             try
             {
                 var language = Get<ComboBox>(form, "comboBoxLanguage");

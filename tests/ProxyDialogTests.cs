@@ -13,20 +13,12 @@ namespace MelreLix.Tests
 {
     public class ProxyDialogTests
     {
-        static FrmProxySettings OpenDialog()
-        {
-            var dialog = new FrmProxySettings();
-            dialog.Show();
-            Application.DoEvents();
-            return dialog;
-        }
-
         [Fact]
         public void DialogLoadsClearsReportsAndSavesTheProxyEntries()
         {
             WriteSettings();
             Globals.SetProxyXMLEntries(new ProxySettings("user", "pw", "proxy.local", "3128", true, AuthenticationSchemes.Basic));
-            var dialog = OpenDialog();
+            var dialog = Open<FrmProxySettings>();
             try
             {
                 var address = Get<TextBox>(dialog, "tbProxyAddress");
@@ -59,7 +51,7 @@ namespace MelreLix.Tests
         public void ProxyTestSaysSuccessOnlyWhenTheServiceAnswersThroughTheProxy()
         {
             WriteSettings();
-            var dialog = OpenDialog();
+            var dialog = Open<FrmProxySettings>();
             try
             {
                 Get<CheckBox>(dialog, "cbProxyRequired").Checked = true;
@@ -75,7 +67,7 @@ namespace MelreLix.Tests
                     Assert.Equal(new[] { "success" }, Answering(test.PerformClick));
                     Assert.Equal(1, proxy.Forwarded);
 
-                    Get<TextBox>(dialog, "tbProxyPort").Text = new Uri(NothingListening()).Port.ToString();
+                    Get<TextBox>(dialog, "tbProxyPort").Text = FreePort().ToString();
                     Assert.Equal(new[] { "error" }, Answering(test.PerformClick));
                 }
             }

@@ -69,7 +69,7 @@ namespace MelreLix.Tests
             new ContainersApi().PutContainersWithHttpInfo(new PutContainerRequest(new CompanySelector { Token = "ACME" }, containers));
         }
 
-        static int FreePort()
+        public static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

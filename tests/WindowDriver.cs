@@ -50,10 +50,10 @@ namespace MelreLix.Tests
             return Answering("OK", action);
         }
 
-        public static FormMain Open()
+        public static T Open<T>() where T : Form, new()
         {
             Globals.QuitSignal.Reset();
-            var form = new FormMain();
+            var form = new T();
             form.Show();
             Application.DoEvents();
             return form;
