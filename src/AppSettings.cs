@@ -4,8 +4,8 @@ using System.Drawing;
 
 namespace MelreLix {
     /// <summary>
-    /// The size and position are read from the merged config but written to the per-user roaming
-    /// file.
+    /// The size and position are written to the per-user roaming file and read from there, or
+    /// from the application config while that file has none.
     /// </summary>
     internal static class AppSettings
     {
@@ -13,7 +13,7 @@ namespace MelreLix {
         {
             get
             {
-                string str = ConfigurationManager.AppSettings["GuiSize"];
+                string str = GetUserConfValue("GuiSize");
                 if (!(string.IsNullOrEmpty(str)))
                 {
                     string[] parts = str.Split('x');
@@ -34,7 +34,7 @@ namespace MelreLix {
         {
             get
             {
-                string str = ConfigurationManager.AppSettings["GuiPosition"];
+                string str = GetUserConfValue("GuiPosition");
                 if (!(string.IsNullOrEmpty(str)))
                 {
                     var parts = str.Split(';');
@@ -48,6 +48,12 @@ namespace MelreLix {
             {
                 SaveConfValue("GuiPosition", string.Format("{0};{1}", value.X, value.Y));
             }
+        }
+
+        private static string GetUserConfValue(string key)
+        {
+            var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoaming);
+            return (config.Sections["userSettings"] as AppSettingsSection)?.Settings[key]?.Value ?? ConfigurationManager.AppSettings[key];
         }
 
         private static void SaveConfValue(string key, string value)

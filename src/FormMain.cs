@@ -128,6 +128,8 @@ namespace MelreLix
             paintEventArgs.Graphics.FillRectangle(brush, paintEventArgs.ClipRectangle.Left + edgeWidth / 2, paintEventArgs.ClipRectangle.Bottom - 1 - edgeWidth / 2, paintEventArgs.ClipRectangle.Width - edgeWidth, edgeWidth / 2);
             paintEventArgs.Graphics.DrawRectangle(pen, paintEventArgs.ClipRectangle.Left + edgeWidth / 2, paintEventArgs.ClipRectangle.Bottom - 1 - edgeWidth / 2, paintEventArgs.ClipRectangle.Width - edgeWidth, edgeWidth / 2);
 
+            pen.Dispose();
+            brush.Dispose();
             paintEventArgs.Graphics.SmoothingMode = SmoothingMode.Default;
         }
 
@@ -152,8 +154,9 @@ namespace MelreLix
             paintEventArgs.Graphics.DrawLine(pen, paintEventArgs.ClipRectangle.Left, paintEventArgs.ClipRectangle.Top + edgeWidth / 2, paintEventArgs.ClipRectangle.Left, paintEventArgs.ClipRectangle.Bottom - 1 - edgeWidth / 2);
 
             paintEventArgs.Graphics.DrawArc(pen, paintEventArgs.ClipRectangle.Left, paintEventArgs.ClipRectangle.Bottom - edgeWidth - 1, edgeWidth, edgeWidth, 90, 90);
-            paintEventArgs.Graphics.DrawRectangle(pen, paintEventArgs.ClipRectangle.Left + edgeWidth / 2, paintEventArgs.ClipRectangle.Bottom - 1, paintEventArgs.ClipRectangle.Right - edgeWidth, paintEventArgs.ClipRectangle.Bottom - 1);
+            paintEventArgs.Graphics.DrawLine(pen, paintEventArgs.ClipRectangle.Left + edgeWidth / 2, paintEventArgs.ClipRectangle.Bottom - 1, paintEventArgs.ClipRectangle.Right - 1 - edgeWidth / 2, paintEventArgs.ClipRectangle.Bottom - 1);
 
+            pen.Dispose();
             paintEventArgs.Graphics.SmoothingMode = SmoothingMode.Default;
         }
 
@@ -256,7 +259,8 @@ namespace MelreLix
             // Fills the top 32 px strip with the form background.
             Rectangle newRect = new Rectangle(0, 0, ClientSize.Width, 32);
 
-            e.Graphics.FillRectangle(new SolidBrush(BackColor), newRect);
+            using (Brush brush = new SolidBrush(BackColor))
+                e.Graphics.FillRectangle(brush, newRect);
 
         }
         /// <summary>
@@ -565,7 +569,7 @@ namespace MelreLix
             };
 
             uploadEntryLines.Add(entryLine);
-            pictureBoxButtonAddUpload.Enabled = false;
+            pictureBoxButtonAddUpload.Enabled = true;
         }
         private void PictureBoxButtonClose_Click(object sender, EventArgs e)
         {
@@ -708,7 +712,11 @@ namespace MelreLix
         private void ButtonNow_Click(object sender, EventArgs e)
         {
 
-            XmlDocument document = BuildCurrentXmlDocument(int.Parse(textBoxBatchInterval.Text), (ContainerType)Enum.Parse(typeof(ContainerType), (String)comboBoxContainerType.SelectedItem), false);
+            XmlDocument document = BuildCurrentXmlDocument(int.TryParse(textBoxBatchInterval.Text, out int batchInterval) ? batchInterval : Globals.DefaultIntervalMinutes, Enum.TryParse((String)comboBoxContainerType.SelectedItem, out ContainerType containerType) ? containerType : Globals.menuDefaultContainerTyp, false);
+            if (document == null)
+            {
+                return;
+            }
 
             // Errors are reported in a fixed order: duplicates first, then missing folders, then
             // equal folders. Only the first kind found is shown.
@@ -894,8 +902,8 @@ namespace MelreLix
         /// <summary>
         /// Builds the configuration document from the current lines. As a side effect it replaces
         /// accountsWithMissingPath, mdiAccountEqualDirs and duplicatedAccounts, which callers read
-        /// right after the call. Any exception is logged and shown, and whatever document was built
-        /// so far is returned.
+        /// right after the call. Any exception is logged and shown, and null is returned, so callers
+        /// save nothing.
         /// </summary>
         private XmlDocument BuildCurrentXmlDocument(int batchInterval, ContainerType enuContainertype, bool bResetLastReceivedID)
         {
@@ -958,11 +966,11 @@ namespace MelreLix
                             // download line wins.
                             if (accountDirs.ContainsKey(entryLine.CompanyIdentification))
                             {
-                                accountDirs[entryLine.CompanyIdentification] = entryLine.Folder.TrimEnd(Path.PathSeparator);
+                                accountDirs[entryLine.CompanyIdentification] = entryLine.Folder.TrimEnd(Path.DirectorySeparatorChar);
                             }
                             else
                             {
-                                accountDirs.Add(entryLine.CompanyIdentification, entryLine.Folder.TrimEnd(Path.PathSeparator));
+                                accountDirs.Add(entryLine.CompanyIdentification, entryLine.Folder.TrimEnd(Path.DirectorySeparatorChar));
                             }
 
                             // An account seen a second time in the same direction is listed once
@@ -1013,16 +1021,16 @@ namespace MelreLix
                             // This account's own download folder matches its upload folder,
                             // ignoring case.
                             if (accountDirs.ContainsKey(entryLine.CompanyIdentification) 
-                                && accountDirs[entryLine.CompanyIdentification].Equals(entryLine.Folder.TrimEnd(Path.PathSeparator), StringComparison.OrdinalIgnoreCase))
+                                && accountDirs[entryLine.CompanyIdentification].Equals(entryLine.Folder.TrimEnd(Path.DirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
                             {
-                                mdiAccountEqualDirs.Add(entryLine.CompanyIdentification, entryLine.Folder);
+                                mdiAccountEqualDirs[entryLine.CompanyIdentification] = entryLine.Folder;
                             }
 
                             // Only checked when the first test did not already record the account,
                             // so Add cannot hit an existing key. This comparison is
                             // case-sensitive.
                             if (!mdiAccountEqualDirs.ContainsKey(entryLine.CompanyIdentification)
-                                && accountDirsValues.Contains(entryLine.Folder.TrimEnd(Path.PathSeparator)))
+                                && accountDirsValues.Contains(entryLine.Folder.TrimEnd(Path.DirectorySeparatorChar)))
                             {
                                 mdiAccountEqualDirs.Add(entryLine.CompanyIdentification, entryLine.Folder);
                             }
@@ -1051,6 +1059,7 @@ namespace MelreLix
             {
                 L.Log.Error("", exc);
                 MessageBox.Show(exc.Message);
+                return null;
             }
 
             return xmlDocument;
@@ -1086,28 +1095,32 @@ namespace MelreLix
             // Blocks the UI thread until the workers finish or the wait runs out.
             WaitForWorkerEnd();
 
-            XmlDocument document = BuildCurrentXmlDocument(int.Parse(textBoxBatchInterval.Text), (ContainerType)Enum.Parse(typeof(ContainerType), (String)comboBoxContainerType.SelectedItem), false);
+            XmlDocument document = BuildCurrentXmlDocument(int.TryParse(textBoxBatchInterval.Text, out int batchInterval) ? batchInterval : Globals.DefaultIntervalMinutes, Enum.TryParse((String)comboBoxContainerType.SelectedItem, out ContainerType containerType) ? containerType : Globals.menuDefaultContainerTyp, false);
             // Validation and the save question only happen when the account configuration differs
-            // from the one on disk.
-            if (!Globals.CompareAccountConfigs(Globals.GetConfigXmlDocument(), document))
+            // from the one on disk and could be built.
+            if (document != null && !Globals.CompareAccountConfigs(Globals.GetConfigXmlDocument(), document))
             {
                 if (duplicatedAccounts.Count > 0)
                 {
                     ShowAccountDuplicatesError();
-                    // Each validation error cancels the close so the user can correct the entries.
+                    // Each validation error cancels the close so the user can correct the entries,
+                    // and resets the quit signal, as the window stays open.
                     e.Cancel = true;
+                    Globals.QuitSignal.Reset();
                     return;
                 }
                 else if (accountsWithMissingPath.Count > 0)
                 {
                     ShowPathNoExistError();
                     e.Cancel = true;
+                    Globals.QuitSignal.Reset();
                     return;
                 }
                 else if (mdiAccountEqualDirs.Count > 0)
                 {
                     ShowDownloadPathEqualsUploadPathError();
                     e.Cancel = true;
+                    Globals.QuitSignal.Reset();
                     return;
                 }
 
@@ -1144,11 +1157,12 @@ namespace MelreLix
             Worker oWorker = new Worker();
 
             // A failed login check cancels the close, and the quit signal is reset so the workers
-            // keep running.
+            // keep running; the service is not started.
             if (!CheckAccounts(companyTokens, oWorker))
             {
                 e.Cancel = true;
                 Globals.QuitSignal.Reset();
+                return;
             }
 
             if (!Program.StartService())
@@ -1356,7 +1370,11 @@ namespace MelreLix
         private void BtnSyncAll_Click(object sender, EventArgs e)
         {
             // Passing true resets LastReceivedID for all accounts.
-            XmlDocument document = BuildCurrentXmlDocument(int.Parse(textBoxBatchInterval.Text), (ContainerType)Enum.Parse(typeof(ContainerType), (String)comboBoxContainerType.SelectedItem), true);
+            XmlDocument document = BuildCurrentXmlDocument(int.TryParse(textBoxBatchInterval.Text, out int batchInterval) ? batchInterval : Globals.DefaultIntervalMinutes, Enum.TryParse((String)comboBoxContainerType.SelectedItem, out ContainerType containerType) ? containerType : Globals.menuDefaultContainerTyp, true);
+            if (document == null)
+            {
+                return;
+            }
 
             if (duplicatedAccounts.Count > 0)
             {

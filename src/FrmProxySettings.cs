@@ -31,6 +31,7 @@ namespace MelreLix
             try
             {
                 var pSettings = Globals.GetProxyXMLEntries();
+                cmbxAutMethod.SelectedItem = pSettings.AuthenticationScheme;
                 // Setting Checked here raises CheckedChanged when the value changes, and switching
                 // it off clears every field. It must therefore come before the fields are filled
                 // below, or the loaded values would be wiped.
@@ -179,10 +180,11 @@ namespace MelreLix
                 };
                 api.Configuration.AddDefaultHeader("X-ClientId", "YOUR_CLIENT_ID");
                 api.Health();
+                MessageBox.Show("success");
             }
             catch (Exception ex)
             {
-                // A 401 from the service counts as a pass: the reply got through the proxy, and
+                // A 401 from the service counts as a pass too: the reply got through the proxy, and
                 // only this client's own credentials were refused. Any other exception, such as a
                 // proxy or connection failure, shows "error".
                 if (ex is ApiException apiEx && apiEx.ErrorCode == 401)

@@ -414,7 +414,7 @@ namespace MelreLix
         var proxySettings = GetProxyXMLEntries();
         lock (configLock)
         {
-          XmlNode configData = document.SelectSingleNode("TachoWebConfigData") ?? document.CreateElement("TachoWebConfigData");
+          XmlNode configData = document.SelectSingleNode("TachoWebConfigData") ?? document.AppendChild(document.CreateElement("TachoWebConfigData"));
           if (configData == null) return document;
           UpdateXMLElement(ref configData, ref document, msProxyRequired, proxySettings.ProxyRequired ? "1" : "0");
           UpdateXMLElement(ref configData, ref document, msProxyUser, proxySettings.ProxyUser);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using MelreLix;
 
@@ -38,10 +39,12 @@ public class XmlWorker
         get
         {
             int value;
+            XmlDocument document = new XmlDocument();
             lock (Globals.configLock)
             {
-                // The file is reloaded on every read so a value saved by another writer is seen;
-                // only the load itself is held under the shared config lock.
+                // The file is reloaded on every read, into a document of its own, so a value saved
+                // by another writer is seen; only the load itself is held under the shared config
+                // lock.
                 document.Load(FilePath);
             }
 
@@ -59,6 +62,7 @@ public class XmlWorker
         get
         {
             int value;
+            XmlDocument document = new XmlDocument();
             lock (Globals.configLock)
             {
                 document.Load(FilePath);
@@ -104,8 +108,7 @@ public class XmlWorker
         }
 
         // The document loaded here stays the one GetAllBlocks edits and saves; the property
-        // getters reload into this same document, so root may point into a tree that has since
-        // been replaced.
+        // getters load the file into documents of their own.
         document.Load(FilePath);
         root = document.SelectSingleNode(ROOT_NODE_NAME);
         CheckRootNode();
@@ -140,7 +143,9 @@ public class XmlWorker
             return parameters;
         }
 
-        foreach (XmlNode element in rootNode)
+        // A copy of the list is walked, since removing a block from the document would end the
+        // enumeration of the live list.
+        foreach (XmlNode element in rootNode.Cast<XmlNode>().ToList())
         {
             var username = element.SelectSingleNode(XmlWorker.USERNAME_NAME)?.InnerText ?? "";
             var password = element.SelectSingleNode(XmlWorker.PASSWORD_NAME)?.InnerText ?? "";

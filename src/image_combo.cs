@@ -28,7 +28,8 @@ namespace MelreLix
             if (e.Index <= 0) return;
             if (this.Items[e.Index] is ImageComboBoxItem == false)
             {
-                e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), e.Bounds.Left, e.Bounds.Top);
+                using (var brush = new SolidBrush(e.ForeColor))
+                    e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font, brush, e.Bounds.Left, e.Bounds.Top);
                 return;
             }
             if (ImageList != null)
@@ -39,12 +40,18 @@ namespace MelreLix
                     ImageList.Draw(e.Graphics, e.Bounds.Left, e.Bounds.Top, item.ImageIndex);
                     // The text is offset by the image width whether or not an image is drawn, so
                     // text lines up across items.
-                    e.Graphics.DrawString(item.Text, item.Font, new SolidBrush(item.ForeColor), e.Bounds.Left + ImageList.ImageSize.Width, e.Bounds.Top);
+                    using (var brush = new SolidBrush(item.ForeColor))
+                        e.Graphics.DrawString(item.Text, item.Font, brush, e.Bounds.Left + ImageList.ImageSize.Width, e.Bounds.Top);
                     return;
                 }
-                e.Graphics.DrawString(item.Text, item.Font, new SolidBrush(item.ForeColor), e.Bounds.Left + ImageList.ImageSize.Width, e.Bounds.Top);
+                using (var brush = new SolidBrush(item.ForeColor))
+                    e.Graphics.DrawString(item.Text, item.Font, brush, e.Bounds.Left + ImageList.ImageSize.Width, e.Bounds.Top);
                 return;
             }
+            // Without an image list the item's text is drawn at the left edge.
+            var textItem = (ImageComboBoxItem)this.Items[e.Index];
+            using (var brush = new SolidBrush(textItem.ForeColor))
+                e.Graphics.DrawString(textItem.Text, textItem.Font, brush, e.Bounds.Left, e.Bounds.Top);
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -30,6 +31,7 @@ namespace MelreLix.Tests
                 Assert.Equal(new[] { "ACME", "" }, up.Select(l => l.CompanyIdentification));
                 Assert.Equal("secret", up[0].Password);
                 Assert.False(down[0].Enabled);
+                Assert.True(Get<PictureBox>(form, "pictureBoxButtonAddUpload").Enabled);
                 Assert.Equal("10", form.textBoxBatchInterval.Text);
                 Assert.Equal("DDD", Get<ComboBox>(form, "comboBoxContainerType").SelectedItem);
             }
@@ -103,22 +105,28 @@ namespace MelreLix.Tests
                     upLine.Folder = down;
 
                     Assert.Equal(new[] { string.Format(FormMain.GetTranslation("PathNoExist"), "'ACME'") }, Answering("Yes", form.Close));
+                    Assert.False(Globals.QuitSignal.IsSet);
                     downLine.Folder = down;
                     Assert.Equal(new[] { string.Format(FormMain.GetTranslation("DownloadPathEqualsUploadPath"), "'ACME'", down) }, Answering("Yes", form.Close));
                     Assert.Null(Globals.GetFKSettings("ACME"));
 
-                    // Saved, but the login fails, so the window stays open.
+                    // Saved, but the login fails, so the window stays open and the service is not started.
                     upLine.Folder = up;
-                    Assert.Equal(new[] { FormMain.GetTranslation("savequestion"), string.Format(FormMain.GetTranslation("LoginError"), "ACME"), FormMain.GetTranslation("service_start_error") },
+                    Assert.Equal(new[] { FormMain.GetTranslation("savequestion"), string.Format(FormMain.GetTranslation("LoginError"), "ACME") },
                         Answering("Yes", form.Close));
                     Assert.Equal("wrong", Globals.GetFKSettings("ACME").Password);
                     Assert.True(form.Visible);
 
                     upLine.Password = "secret";
+                    form.Size = new Size(900, 600);
+                    form.Location = new Point(30, 40);
                     Assert.Equal(new[] { FormMain.GetTranslation("savequestion"), FormMain.GetTranslation("service_start_error") }, Answering("Yes", form.Close));
                     var saved = Globals.GetFKSettings("ACME");
                     Assert.Equal(new[] { "secret", down, up }, new[] { saved.Password, saved.DownloadPath, saved.UploadPath });
                     Assert.False(form.Visible);
+                    // Size and place are saved for the next start, and read back from there.
+                    Assert.Equal(new Size(900, 600), AppSettings.Size);
+                    Assert.Equal(new Point(30, 40), AppSettings.Location);
                 }
                 finally { Discard(form); }
             }
@@ -147,6 +155,25 @@ namespace MelreLix.Tests
                 }
                 finally { Discard(form); }
             }
+        }
+
+        [Fact]
+        public void SynchronisingWithUnreadableValuesSavesNothing()
+        {
+            string a = NewFolder();
+            WriteSettings(Block("ACME", "secret", downloadDir: a).Replace("<LastReceivedID>0<", "<LastReceivedID>x<"), Block("BETA", "pw", downloadDir: a));
+            var form = Open<FormMain>();
+            string stored = File.ReadAllText(SettingsFile);
+            try
+            {
+                // An interval that is no number and a cleared container type are taken as the
+                // defaults; the stored ID that is no number stops the build, and nothing is saved.
+                form.textBoxBatchInterval.Text = "soon";
+                Get<ComboBox>(form, "comboBoxContainerType").SelectedIndex = -1;
+                Assert.Single(Answering(() => Get<Button>(form, "buttonNow").PerformClick()));
+                Assert.Equal(stored, File.ReadAllText(SettingsFile));
+            }
+            finally { Discard(form); }
         }
 
         [Fact]

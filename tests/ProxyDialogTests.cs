@@ -25,6 +25,7 @@ namespace MelreLix.Tests
                 var port = Get<TextBox>(dialog, "tbProxyPort");
                 var required = Get<CheckBox>(dialog, "cbProxyRequired");
                 Assert.Equal(new[] { "proxy.local", "3128", "user", "pw" }, new[] { address.Text, port.Text, Get<TextBox>(dialog, "tbProxyUser").Text, Get<TextBox>(dialog, "tbProxyPwd").Text });
+                Assert.Equal(AuthenticationSchemes.Basic, Get<ComboBox>(dialog, "cmbxAutMethod").SelectedItem);
 
                 required.Checked = false;
                 Assert.Equal("", address.Text);
