@@ -84,9 +84,9 @@ namespace MelreLix
       catch (Exception e)
       {
         L.Log.Error("Exception in Main ", e);
+        return;
       }
-      // With no recognised argument, or after an exception in argument handling, the program runs
-      // as the service.
+      // With no recognised argument the program runs as the service.
       ServiceBase[] ServicesToRun;
       ServicesToRun = new ServiceBase[]
       {
@@ -119,6 +119,10 @@ namespace MelreLix
         L.Log.Error("Exception StopService ", e);
         try { if (sc != null) sc.Refresh(); } catch { }
         return false;
+      }
+      finally
+      {
+        if (sc != null) sc.Dispose();
       }
     }
 
@@ -156,6 +160,10 @@ namespace MelreLix
         else
           L.Log.Error("Exception StartService ", e);
         return false;
+      }
+      finally
+      {
+        if (sc != null) sc.Dispose();
       }
     }
 

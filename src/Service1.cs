@@ -88,6 +88,7 @@ namespace MelreLix
     protected override void OnStop()
     {
       Globals.QuitSignal.Set();
+      if (startTimer != null) startTimer.Stop();
       // Sets the worker's stop flag first so running uploads and downloads can finish early before
       // the reference is dropped.
       if (moWorker != null) moWorker.StopAll();      // Setzen des Killflags gleich am Anfang...
@@ -111,7 +112,8 @@ namespace MelreLix
         // Upload and download share one worker, created before either thread starts so StopAll
         // reaches both.
         if (moWorker == null) moWorker = new Worker();               // hier schon erzeugen, v.a. damit das KillFlag sofort gesetzt werden kann...
-        uploadThread = new Thread(() => moWorker.StartUpload(null, null));
+        Worker worker = moWorker;
+        uploadThread = new Thread(() => worker.StartUpload(null, null));
         uploadThread.Start();
       }
 
@@ -121,7 +123,8 @@ namespace MelreLix
       if (downloadThread == null || (downloadThread.ThreadState.HasFlag(System.Threading.ThreadState.Unstarted) || downloadThread.ThreadState.HasFlag(System.Threading.ThreadState.Stopped)))
       {
         if (moWorker == null) moWorker = new Worker();
-        downloadThread = new Thread(() => moWorker.StartDownload(null, null));
+        Worker worker = moWorker;
+        downloadThread = new Thread(() => worker.StartDownload(null, null));
         downloadThread.Start();
       }
     }

@@ -29,11 +29,17 @@ namespace MelreLix
         
         MyUtils moUtils = new MyUtils();
         /// <summary>
-        /// These flags are the only guard against overlapping passes. Setting them is a plain check
-        /// then write, not an atomic one, so two threads can both start a pass.
+        /// These flags are the only guard against overlapping passes. They are checked and set
+        /// under runningLock, so only one thread can start a pass.
         /// </summary>
         private static volatile bool isUploadRunning = false;
         private static volatile bool isDownloadRunning = false;
+        private static readonly object runningLock = new object();
+        /// <summary>
+        /// Held from setting the process-wide credentials until the requests made with them are
+        /// done, so upload, download and the access check never send another account's.
+        /// </summary>
+        private static readonly object credentialsLock = new object();
         /// <summary>
         /// Lower-case extensions; file names are lowered before the lookup, so ".DDD" is accepted
         /// as well.
@@ -189,10 +195,11 @@ namespace MelreLix
             string sPassword,
             byte[] oContainer)
         {
+            lock (credentialsLock)
             try
             {
                 // These credentials are process-wide and are overwritten for each account, so
-                // upload, download and the access check all share them.
+                // upload, download and the access check set them only under credentialsLock.
                 Configuration.Default.Username = companyToken;
                 Configuration.Default.Password = sPassword;
 
@@ -266,15 +273,18 @@ namespace MelreLix
         {
             L.Log.Info("Start file upload");
 
-            if (isUploadRunning)
+            lock (runningLock)
             {
-                L.Log.Info("File upload is still running");
-                // A pass that is already running is reported as SUCCESS, so the timer keeps its
-                // normal interval.
-                return Errors.SUCCESS;
-            }
+                if (isUploadRunning)
+                {
+                    L.Log.Info("File upload is still running");
+                    // A pass that is already running is reported as SUCCESS, so the timer keeps its
+                    // normal interval.
+                    return Errors.SUCCESS;
+                }
 
-            isUploadRunning = true;
+                isUploadRunning = true;
+            }
             Errors errors = Errors.SUCCESS;
             try
             {
@@ -400,6 +410,7 @@ namespace MelreLix
                 return Errors.STILL_RUNNING;
             }
 
+            lock (credentialsLock)
             try
             {
 
@@ -439,13 +450,16 @@ namespace MelreLix
         {
             L.Log.Info("Start file download");
 
-            if (isDownloadRunning)
+            lock (runningLock)
             {
-                L.Log.Info("File download is still running");
-                return Errors.SUCCESS;
-            }
+                if (isDownloadRunning)
+                {
+                    L.Log.Info("File download is still running");
+                    return Errors.SUCCESS;
+                }
 
-            isDownloadRunning = true;
+                isDownloadRunning = true;
+            }
             Errors errors = Errors.SUCCESS;
             try
             {
@@ -468,6 +482,7 @@ namespace MelreLix
                         if (!Directory.Exists(cs.DownloadPath))
                             Directory.CreateDirectory(cs.DownloadPath);
 
+                        lock (credentialsLock)
                         {
                             Configuration.Default.Username = account;
                             Configuration.Default.Password = cs.Password;
@@ -512,10 +527,8 @@ namespace MelreLix
                                                 }
                                             );
 
-                                    // On 401, 403 or an empty body the loop is left and
-                                    // containerList keeps its old value. On the first page that is
-                                    // still null, so the while test throws and the outer catch
-                                    // logs it, which also skips the save below.
+                                    // On 401, 403 or an empty body the loop is left, and the ID of
+                                    // the last page fully written is saved below.
                                     if (responsePackage.StatusCode == 401)
                                     {
                                         L.Log.Error("invalid credentials for company '" + account + "'.");
@@ -548,6 +561,9 @@ namespace MelreLix
                                         catch (IOException e)
                                         {
                                             L.Log.Error("IOException in file download account=" + account + " filename='" + container.Filename + "'", e);
+                                            // The page is not counted, so it is fetched again on
+                                            // the next pass.
+                                            throw;
                                         }
                                     }
 
@@ -570,11 +586,17 @@ namespace MelreLix
                                         return Errors.LIMIT;
                                     }
                                     else
+                                    {
                                         L.Log.Error("ApiException in DownloadContainer (account = " + account + "): ", e);
+                                        break;
+                                    }
                                 }
                                 catch (Exception e)
                                 {
+                                    // The pass ends for this account rather than asking for the
+                                    // same page again at once; the next pass retries it.
                                     L.Log.Error("Exception in DownloadContainer (account = " + account + ")", e);
+                                    break;
                                 }
 
                             } while (containerList.MoreContainersAvailable.Value && !Globals.QuitSignal.IsSet);

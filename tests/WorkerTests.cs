@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 using static MelreLix.Tests.TestEnvironment;
 
@@ -77,6 +78,51 @@ namespace MelreLix.Tests
 
                 worker.DownloadContainer();
                 Assert.Equal(23, Directory.GetFiles(down).Length);
+            }
+        }
+
+        [Fact]
+        public void DownloadPassEndsAtAFailedWriteAndFetchesThatPageAgainLater()
+        {
+            string down = NewFolder();
+            // A folder in the way of the 15th container: the page of 11 to 20 can't be written.
+            Directory.CreateDirectory(Path.Combine(down, "container_15.ddd"));
+            using (var server = StartServer("ACME:secret"))
+            {
+                WriteSettings(Block("ACME", "secret", downloadDir: down));
+                PutContainers(server, 23);
+                var worker = new Worker();
+                var pass = Task.Run(() => worker.DownloadContainer());
+                try { Assert.True(pass.Wait(20000)); }
+                finally { Globals.QuitSignal.Set(); pass.Wait(); Globals.QuitSignal.Reset(); }
+                Assert.Equal("10", Globals.GetFKSettings("ACME").LastReceivedID);
+
+                Directory.Delete(Path.Combine(down, "container_15.ddd"));
+                worker.DownloadContainer();
+                Assert.Equal("23", Globals.GetFKSettings("ACME").LastReceivedID);
+                Assert.True(File.Exists(Path.Combine(down, "container_15.ddd")));
+            }
+        }
+
+        [Fact]
+        public void PassesAndLoginChecksForOtherAccountsAtOnceKeepTheirOwnCredentials()
+        {
+            string up = NewFolder(), down = NewFolder();
+            for (int i = 0; i < 20; i++)
+                File.WriteAllText(Path.Combine(up, i + ".ddd"), "data");
+            using (var server = StartServer("ACME:secret", "BETA:pw"))
+            {
+                PutContainers(server, 40);
+                WriteSettings(Block("ACME", "secret", downloadDir: down), Block("BETA", "pw", uploadDir: up));
+                var worker = new Worker();
+                var upload = Task.Run(() => worker.UploadContainers());
+                var download = Task.Run(() => worker.DownloadContainer());
+                while (!upload.IsCompleted)
+                    worker.CheckAccountAccess("ACME", "secret");
+                Task.WaitAll(upload, download);
+
+                Assert.Equal(20, FileNames(Path.Combine(up, "Sent")).Count());
+                Assert.Equal(40, Directory.GetFiles(down).Length);
             }
         }
 
