@@ -712,7 +712,7 @@ namespace MelreLix
         private void ButtonNow_Click(object sender, EventArgs e)
         {
 
-            XmlDocument document = BuildCurrentXmlDocument(int.TryParse(textBoxBatchInterval.Text, out int batchInterval) ? batchInterval : Globals.DefaultIntervalMinutes, Enum.TryParse((String)comboBoxContainerType.SelectedItem, out ContainerType containerType) ? containerType : Globals.menuDefaultContainerTyp, false);
+            XmlDocument document = BuildCurrentXmlDocument(false);
             if (document == null)
             {
                 return;
@@ -897,6 +897,15 @@ namespace MelreLix
                 toolTipProxySettings.SetToolTip(btnProxy, toolTipText);
             }
 
+        }
+
+        /// <summary>
+        /// Builds the document with the interval and container type of the window; text that is
+        /// not a number and a cleared container type give the defaults.
+        /// </summary>
+        private XmlDocument BuildCurrentXmlDocument(bool bResetLastReceivedID)
+        {
+            return BuildCurrentXmlDocument(int.TryParse(textBoxBatchInterval.Text, out int batchInterval) ? batchInterval : Globals.DefaultIntervalMinutes, Enum.TryParse((String)comboBoxContainerType.SelectedItem, out ContainerType containerType) ? containerType : Globals.menuDefaultContainerTyp, bResetLastReceivedID);
         }
 
         /// <summary>
@@ -1095,7 +1104,7 @@ namespace MelreLix
             // Blocks the UI thread until the workers finish or the wait runs out.
             WaitForWorkerEnd();
 
-            XmlDocument document = BuildCurrentXmlDocument(int.TryParse(textBoxBatchInterval.Text, out int batchInterval) ? batchInterval : Globals.DefaultIntervalMinutes, Enum.TryParse((String)comboBoxContainerType.SelectedItem, out ContainerType containerType) ? containerType : Globals.menuDefaultContainerTyp, false);
+            XmlDocument document = BuildCurrentXmlDocument(false);
             // Validation and the save question only happen when the account configuration differs
             // from the one on disk and could be built.
             if (document != null && !Globals.CompareAccountConfigs(Globals.GetConfigXmlDocument(), document))
@@ -1370,7 +1379,7 @@ namespace MelreLix
         private void BtnSyncAll_Click(object sender, EventArgs e)
         {
             // Passing true resets LastReceivedID for all accounts.
-            XmlDocument document = BuildCurrentXmlDocument(int.TryParse(textBoxBatchInterval.Text, out int batchInterval) ? batchInterval : Globals.DefaultIntervalMinutes, Enum.TryParse((String)comboBoxContainerType.SelectedItem, out ContainerType containerType) ? containerType : Globals.menuDefaultContainerTyp, true);
+            XmlDocument document = BuildCurrentXmlDocument(true);
             if (document == null)
             {
                 return;
