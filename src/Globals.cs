@@ -32,11 +32,10 @@ namespace MelreLix
 
 
     /// <summary>
-    /// Nullable only for storage; it always holds a value, so the cast in Interval cannot fail. It
-    /// is refreshed each time LoadData runs.
+    /// Refreshed each time LoadData runs.
     /// </summary>
-    private static TimeSpan? interval = TimeSpan.FromMinutes(10);
-    public static TimeSpan Interval { get { return (TimeSpan)interval; } }
+    private static TimeSpan interval = TimeSpan.FromMinutes(DefaultIntervalMinutes);
+    public static TimeSpan Interval { get { return interval; } }
 
     /// <summary>
     /// Every access rereads and parses the whole file, so two uses in one method may see different
@@ -46,7 +45,7 @@ namespace MelreLix
 
     public static List<string> CompanyTokens => new List<string>(companySettings.Keys);
 
-    private static ContainerType menuContainerTyp = ContainerType.DDD;
+    private static ContainerType menuContainerTyp = menuDefaultContainerTyp;
     public const string msServiceName = "TachoSync";
     public static ContainerType ContainerType { get { return menuContainerTyp; } }
 
@@ -62,7 +61,7 @@ namespace MelreLix
       }
       set
       {
-        SaveLangugae(value);
+        SaveLanguage(value);
         language = value;
       }
     }
@@ -103,14 +102,14 @@ namespace MelreLix
         XmlNode configData = document.SelectSingleNode("TachoWebConfigData");
         if (configData != null)
         {
-          // A WatchInterval of 0 falls back to DefaultIntervalMinutes; a missing or non-numeric
-          // value gives 10 minutes. Negative values pass through unchanged.
+          // A WatchInterval of 0, a missing or a non-numeric one falls back to
+          // DefaultIntervalMinutes. Negative values pass through unchanged.
           if (int.TryParse(configData.SelectSingleNode("WatchInterval")?.InnerText, out int watchInterval))
             interval = TimeSpan.FromMinutes(watchInterval == 0 ? DefaultIntervalMinutes : watchInterval);
           else
-            interval = TimeSpan.FromMinutes(10);
+            interval = TimeSpan.FromMinutes(DefaultIntervalMinutes);
 
-          if (Enum.TryParse(configData.SelectSingleNode("ContainerType")?.InnerText, out menuContainerTyp) == false) menuContainerTyp = ContainerType.DDD;
+          if (Enum.TryParse(configData.SelectSingleNode("ContainerType")?.InnerText, out menuContainerTyp) == false) menuContainerTyp = menuDefaultContainerTyp;
           foreach (XmlNode configblock in configData.SelectNodes("ConfigBlock"))
           {
             if (configblock == null) continue;
@@ -308,7 +307,7 @@ namespace MelreLix
     }
 
 
-    private static void SaveLangugae(string language)
+    private static void SaveLanguage(string language)
     {
       try
       {

@@ -48,12 +48,12 @@ public class XmlWorker
                 document.Load(FilePath);
             }
 
-            var node = document.SelectSingleNode(ROOT_NODE_NAME)?.SelectSingleNode(BATCH_INTERVAL)?.InnerText;
-            if (!Int32.TryParse(node, out value))
-                value = 10;
-            // A missing, non-numeric or zero interval all fall back to 10, so callers never get 0;
-            // a negative value is passed through as it stands.
-            return value == 0 ? 10 : value;
+            var text = document.SelectSingleNode(ROOT_NODE_NAME)?.SelectSingleNode(BATCH_INTERVAL)?.InnerText;
+            if (!Int32.TryParse(text, out value))
+                value = Globals.DefaultIntervalMinutes;
+            // A missing, non-numeric or zero interval all fall back to the default, so callers
+            // never get 0; a negative value is passed through as it stands.
+            return value == 0 ? Globals.DefaultIntervalMinutes : value;
         }
     }
 
@@ -68,11 +68,11 @@ public class XmlWorker
                 document.Load(FilePath);
             }
 
-            var node = document.SelectSingleNode(ROOT_NODE_NAME)?.SelectSingleNode(CONTAINER_TYPE)?.InnerText;
+            var text = document.SelectSingleNode(ROOT_NODE_NAME)?.SelectSingleNode(CONTAINER_TYPE)?.InnerText;
 
             // A missing or non-numeric value becomes 0, which is cast to ContainerType unchecked,
             // as is any other stored number.
-            if (!Int32.TryParse(node, out value))
+            if (!Int32.TryParse(text, out value))
                 value = 0;
 
 
@@ -136,8 +136,8 @@ public class XmlWorker
         List<string[]> parameters = new List<string[]>();
         // SelectNodes returns an empty list rather than null when no block exists, so an empty
         // file yields an empty result.
-        var rootNode = root.SelectNodes(XmlWorker.CONFIG_BLOCK_NAME);
-        if (rootNode == null)
+        var configBlocks = root.SelectNodes(XmlWorker.CONFIG_BLOCK_NAME);
+        if (configBlocks == null)
         {
             L.Log.Info("ConfigBlock not found");
             return parameters;
@@ -145,7 +145,7 @@ public class XmlWorker
 
         // A copy of the list is walked, since removing a block from the document would end the
         // enumeration of the live list.
-        foreach (XmlNode element in rootNode.Cast<XmlNode>().ToList())
+        foreach (XmlNode element in configBlocks.Cast<XmlNode>().ToList())
         {
             var username = element.SelectSingleNode(XmlWorker.USERNAME_NAME)?.InnerText ?? "";
             var password = element.SelectSingleNode(XmlWorker.PASSWORD_NAME)?.InnerText ?? "";
