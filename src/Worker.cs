@@ -24,7 +24,7 @@ namespace MelreLix
 
         System.Timers.Timer uploadTimer;
         System.Timers.Timer downloadTimer;
-        private Dako.Api.FileExchange.Client.Api.ContainersApi Client { get; set; }
+        private ContainersApi Client { get; set; }
 
         
         MyUtils moUtils = new MyUtils();
@@ -234,7 +234,7 @@ namespace MelreLix
                 // stays in place and the caller retries after 60 seconds.
                 if (e.ErrorCode == 429)
                 {
-                    L.Notice(L.Log, "RequestLimit reached by UploadContainerData (account = " + companyToken + ")");
+                    L.Log.Notice("RequestLimit reached by UploadContainerData (account = " + companyToken + ")");
                     return Errors.LIMIT;
                 }
                 L.Log.Error("ApiException in UploadContainerData (account = " + companyToken + "): ", e); 
@@ -487,20 +487,20 @@ namespace MelreLix
                             Configuration.Default.Username = account;
                             Configuration.Default.Password = cs.Password;
 
-                            int nLastRecivedID;
+                            int nLastReceivedID;
                             try
                             {
                                 // An ID that is not a number restarts from 0, which asks the
                                 // service for all containers again.
-                                nLastRecivedID = int.Parse(cs.LastReceivedID);
+                                nLastReceivedID = int.Parse(cs.LastReceivedID);
                             }
                             catch (Exception e)
                             {
-                                nLastRecivedID = 0;
+                                nLastReceivedID = 0;
                                 L.Log.Error("Exception bei LastReceivedID (" + cs.LastReceivedID + " -- " + account + ")", e);
                             }
 
-                            L.Log.Info("Last downloaded ID at account " + account + String.Format(" = {0}", nLastRecivedID));
+                            L.Log.Info("Last downloaded ID at account " + account + String.Format(" = {0}", nLastReceivedID));
 
                             ContainerSet containerList = null;
                             do
@@ -518,7 +518,7 @@ namespace MelreLix
                                                     CompanySelector = new CompanySelector() { Token = account },
                                                     ContainerFilter = new ContainerFilter
                                                     {
-                                                        CounterBegin = nLastRecivedID,
+                                                        CounterBegin = nLastReceivedID,
                                                         ContainerType = ContainerFilter.ContainerTypeEnum._3 //TGD + G1_C1_V1 + DDD
                                                     },
                                                     Limit = 10,
@@ -569,20 +569,20 @@ namespace MelreLix
 
                                     // The counter moves forward after each page so the next
                                     // request starts after it.
-                                    nLastRecivedID = containerList.LastContainerID.Value;
-                                    cs.LastReceivedID = nLastRecivedID.ToString();
+                                    nLastReceivedID = containerList.LastContainerID.Value;
+                                    cs.LastReceivedID = nLastReceivedID.ToString();
                                 }
                                 catch (ApiException e)
                                 {
                                     if (e.ErrorCode == 429)
                                     {
-                                        L.Notice(L.Log, "RequestLimit reached by DownloadContainer (account = " + account + ")");
+                                        L.Log.Notice("RequestLimit reached by DownloadContainer (account = " + account + ")");
                                         // The running flag is cleared and the ID saved before the
                                         // early return, since this path skips the normal cleanup
                                         // at the end.
                                         isDownloadRunning = false;
-                                        cs.LastReceivedID = nLastRecivedID.ToString();
-                                        Globals.SaveLastReceivedID(account, nLastRecivedID);
+                                        cs.LastReceivedID = nLastReceivedID.ToString();
+                                        Globals.SaveLastReceivedID(account, nLastReceivedID);
                                         return Errors.LIMIT;
                                     }
                                     else
@@ -603,9 +603,9 @@ namespace MelreLix
 
                             // The ID is saved once per account after all pages, so a crash
                             // mid-account repeats those pages on the next pass.
-                            Globals.SaveLastReceivedID(account, nLastRecivedID);
+                            Globals.SaveLastReceivedID(account, nLastReceivedID);
                             L.Log.Info("current last downloaded ID for " +
-                                String.Format("account {0} = {1}", account, nLastRecivedID));
+                                String.Format("account {0} = {1}", account, nLastReceivedID));
                         }
                     }
                     catch (Exception e)
