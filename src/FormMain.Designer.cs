@@ -112,7 +112,7 @@ namespace MelreLix
             this.btnClose.TabStop = false;
             this.btnClose.Text = "x";
             this.btnClose.UseVisualStyleBackColor = false;
-            this.btnClose.Click += new System.EventHandler(this.PictureBoxButtonClose_Click);
+            this.btnClose.Click += new System.EventHandler(this.BtnClose_Click);
             // 
             // btnProxy
             // 

@@ -81,7 +81,6 @@ namespace MelreLix
         {
             InitializeComponent();
 
-            String modus = AppSettings.GetAppConfValue("Modus");
             btnClose.FlatAppearance.BorderColor = btnClose.BackColor;
             btnProxy.FlatAppearance.BorderColor = btnProxy.BackColor;
         }
@@ -336,12 +335,12 @@ namespace MelreLix
                 int index = (int)((TextBox)sender).Tag;
 
                 EntryLine entryLine = downloadEntryLines[index];
-                EntryLine downloadEntryLine = GetEntryLine(entryLine.CompanyIdentification, uploadEntryLines);
-                if (downloadEntryLine == null)
+                EntryLine uploadEntryLine = GetEntryLine(entryLine.CompanyIdentification, uploadEntryLines);
+                if (uploadEntryLine == null)
                 {
                     return;
                 }
-                downloadEntryLine.Password = entryLine.Password;
+                uploadEntryLine.Password = entryLine.Password;
 
             }
             catch { }
@@ -571,7 +570,7 @@ namespace MelreLix
             uploadEntryLines.Add(entryLine);
             pictureBoxButtonAddUpload.Enabled = true;
         }
-        private void PictureBoxButtonClose_Click(object sender, EventArgs e)
+        private void BtnClose_Click(object sender, EventArgs e)
         {
             Close();
         }
@@ -939,10 +938,10 @@ namespace MelreLix
 
                     Dictionary<String, String> accountDirs = new Dictionary<String, String>();
 
-                    watchIntervalNode = xmlDocument.CreateElement("ContainerType");
+                    XmlNode containerTypeNode = xmlDocument.CreateElement("ContainerType");
                     // A container type that is not defined in the enum is written as "0".
-                    watchIntervalNode.InnerText = Enum.IsDefined(typeof(ContainerType), enuContainertype) ? ((int)enuContainertype).ToString() : "0";
-                    confignode.AppendChild(watchIntervalNode);
+                    containerTypeNode.InnerText = Enum.IsDefined(typeof(ContainerType), enuContainertype) ? ((int)enuContainertype).ToString() : "0";
+                    confignode.AppendChild(containerTypeNode);
 
                     Globals.CopyProxyElements(xmlDocument);
 
