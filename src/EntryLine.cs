@@ -152,7 +152,7 @@ namespace MelreLix {
             btnFolder.Width = 32;
             btnFolder.Height = textBoxFolder.Height + 2;
             btnFolder.Font = fontFileButton;
-            btnFolder.Click += pictureBoxbuttonFolder_Click;
+            btnFolder.Click += btnFolder_Click;
 
             
             pictureBoxButtonRemove = new PictureBox();
@@ -165,10 +165,10 @@ namespace MelreLix {
             pictureBoxButtonRemove.BackColor = Color.Transparent;
             
             pictureBoxButtonRemove.BackgroundImage = Resources.removeInactive;
-            pictureBoxButtonRemove.MouseDown += pictureBoxbuttonRemove_MouseDown;
-            pictureBoxButtonRemove.MouseUp += pictureBoxbuttonRemove_MouseUp;
-            pictureBoxButtonRemove.MouseEnter += pictureBoxbuttonRemove_MouseEnter;
-            pictureBoxButtonRemove.MouseLeave += pictureBoxbuttonRemove_MouseLeave;
+            pictureBoxButtonRemove.MouseDown += pictureBoxButtonRemove_MouseDown;
+            pictureBoxButtonRemove.MouseUp += pictureBoxButtonRemove_MouseUp;
+            pictureBoxButtonRemove.MouseEnter += pictureBoxButtonRemove_MouseEnter;
+            pictureBoxButtonRemove.MouseLeave += pictureBoxButtonRemove_MouseLeave;
 
             parent.Controls.Add(textBoxCompanyIdent);
             parent.Controls.Add(textBoxPassword);
@@ -191,7 +191,7 @@ namespace MelreLix {
             textBoxPassword.SelectAll();
         }
 
-        void pictureBoxbuttonFolder_Click(object sender, EventArgs e)
+        void btnFolder_Click(object sender, EventArgs e)
         {
             FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
             folderBrowserDialog.ShowNewFolderButton = true;
@@ -202,22 +202,22 @@ namespace MelreLix {
             }
         }
 
-        void pictureBoxbuttonRemove_MouseUp(object sender, MouseEventArgs e)
+        void pictureBoxButtonRemove_MouseUp(object sender, MouseEventArgs e)
         {
             pictureBoxButtonRemove.BackgroundImage = Resources.removeInactive;
         }
 
-        void pictureBoxbuttonRemove_MouseDown(object sender, MouseEventArgs e)
+        void pictureBoxButtonRemove_MouseDown(object sender, MouseEventArgs e)
         {
             pictureBoxButtonRemove.BackgroundImage = Resources.removeActive;
         }
 
-        void pictureBoxbuttonRemove_MouseEnter(object sender, EventArgs e)
+        void pictureBoxButtonRemove_MouseEnter(object sender, EventArgs e)
         {
             pictureBoxButtonRemove.BackgroundImage = Resources.removeMouseOver;
         }
 
-        void pictureBoxbuttonRemove_MouseLeave(object sender, EventArgs e)
+        void pictureBoxButtonRemove_MouseLeave(object sender, EventArgs e)
         {
             pictureBoxButtonRemove.BackgroundImage = Resources.removeInactive;
         }
