@@ -104,7 +104,7 @@ namespace MelreLix
 
                 // If parsing fails, authType keeps the enum's default value. A null SelectedValue
                 // throws and ends up in the save-error message.
-                var parsedAuthTypeRes = Enum.TryParse(cmbxAutMethod.SelectedValue.ToString(), out AuthenticationSchemes authType);
+                Enum.TryParse(cmbxAutMethod.SelectedValue.ToString(), out AuthenticationSchemes authType);
 
                 // Values are trimmed before saving. Settings are saved even when the proxy is off,
                 // and the fields are then empty because unchecking cleared them.
