@@ -101,7 +101,7 @@ namespace MelreLix
       ServiceController sc = null;
       try
       {
-        sc = new ServiceController("TachoSync");
+        sc = new ServiceController(Globals.msServiceName);
         if (!sc.Status.Equals(ServiceControllerStatus.Stopped))
         {
           if (!sc.Status.Equals(ServiceControllerStatus.StopPending))
@@ -131,7 +131,7 @@ namespace MelreLix
       ServiceController sc = null;
       try
       {
-        sc = new ServiceController("TachoSync");
+        sc = new ServiceController(Globals.msServiceName);
         if (sc.Status.Equals(ServiceControllerStatus.Stopped))
         {
           // Command line arguement so the service knows that this is not a start from boot.

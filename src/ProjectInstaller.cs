@@ -17,7 +17,7 @@ namespace MelreLix
       // Must match the name used by ServiceController in Program and by Service1, or stopping and
       // starting from the settings window will not find the service.
       this.serviceInstaller1.DisplayName = "TachoSync";
-      this.serviceInstaller1.ServiceName = "TachoSync";
+      this.serviceInstaller1.ServiceName = Globals.msServiceName;
     }
     protected override void Dispose(bool disposing)
     {
